@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class OpenUrl : MonoBehaviour
+{
+    // Attach your url to this var
+    // If android - android url
+    public string andoidURL;
+    // If ios - ios url
+    public string iosURL;
+
+    /// <summary>
+    /// NGUI calls this on click, and it opens andoidURL.
+    /// </summary>
+    void OnClick()
+    {
+        Application.OpenURL(andoidURL);
+    }
+}
