@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CallManager : MonoBehaviour
+{
+    public static CallManager Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}

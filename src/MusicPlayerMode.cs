@@ -1,0 +1,5 @@
+public enum MusicPlayerMode
+{
+    NormalPlay,
+    RandomPlay
+}
