@@ -21,8 +21,8 @@ public class MusicPlayer : MonoBehaviour
 
     private void Awake()
     {
-        // With dontDestroy, the first instance keeps Instance and any later copy destroys its own
-        // GameObject.
+        // With dontDestroy, the first instance keeps Instance and persists across scene loads, and
+        // any later copy destroys its own GameObject.
         if (dontDestroy)
         {
             if (Instance != null)
@@ -31,6 +31,7 @@ public class MusicPlayer : MonoBehaviour
                 return;
             }
             Instance = this;
+            DontDestroyOnLoad(this.gameObject);
             return;
         }
         Instance = this;

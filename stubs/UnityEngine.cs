@@ -21,6 +21,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => obj.destroyed = true;
 
+        public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
+
         /// <summary>
         /// Copies the GameObject with its components; their fields that point at the original's
         /// own components point at the copy's.
@@ -90,6 +92,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
+        internal bool kept;
 
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
@@ -145,8 +148,8 @@ namespace UnityEngine
     {
         internal static List<GameObject> objects = new List<GameObject>();
 
-        /// <summary>Replaces the objects of the previous scene, as a scene load does.</summary>
-        public static void NewScene() => objects = new List<GameObject>();
+        /// <summary>Replaces the objects of the previous scene but those kept, as a scene load does.</summary>
+        public static void NewScene() => objects = objects.Where(g => g.kept).ToList();
 
         /// <summary>Takes the object out of the scene: a prefab is an asset, not a scene object.</summary>
         public static GameObject Asset(GameObject gameObject)

@@ -202,6 +202,16 @@ public class PhoneTests
         Assert.False(empty.GetComponent<AudioSource>().isPlaying);
         Assert.False(copy.gameObject);
         Assert.Same(empty, MusicPlayer.Instance);
+
+        MusicPlayer.Instance = null;
+        var kept = new GameObject("kept").AddComponent<MusicPlayer>();
+        kept.dontDestroy = true;
+        kept.playlist = phone.music.playlist;
+        phone.Run(Phone.Step);
+        Engine.NewScene();
+        phone.Run(5);
+        Assert.True(kept.GetComponent<AudioSource>().isPlaying);
+        UnityEngine.Object.Destroy(kept.gameObject);
     }
 
     [Fact]
