@@ -81,6 +81,7 @@ public class Phone
         soundButton.falseSpriteName = "sound_off";
         rateButton = Add<OpenUrl>("rate button");
         rateButton.andoidURL = "market://details?id=com.example.toyphone";
+        rateButton.iosURL = "itms-apps://itunes.apple.com/app/id0";
         Add<AdMob>("AdMob");
     }
 

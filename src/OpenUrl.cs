@@ -9,10 +9,10 @@ public class OpenUrl : MonoBehaviour
     public string iosURL;
 
     /// <summary>
-    /// NGUI calls this on click, and it opens andoidURL.
+    /// NGUI calls this on click, and it opens iosURL on iOS, else andoidURL.
     /// </summary>
     void OnClick()
     {
-        Application.OpenURL(andoidURL);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? iosURL : andoidURL);
     }
 }

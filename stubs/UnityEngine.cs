@@ -267,8 +267,13 @@ namespace UnityEngine
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
     }
 
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer }
+
     public static class Application
     {
+        /// <summary>The machine this runs on; a test may set another.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+
         /// <summary>There is no browser here: prints the address that it would open.</summary>
         public static void OpenURL(string url) => Console.WriteLine("Would open " + url);
     }

@@ -219,6 +219,15 @@ public class PhoneTests
     {
         var phone = Start();
         Assert.Contains(phone.rateButton.andoidURL, Output(() => phone.Tap("rate")));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            Assert.Contains(phone.rateButton.iosURL, Output(() => phone.Tap("rate")));
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+        }
     }
 
     [Fact]
