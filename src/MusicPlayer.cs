@@ -76,10 +76,10 @@ public class MusicPlayer : MonoBehaviour
         if (this.randomTrackID == this.lastTrackID)
         {
             this.randomTrackID = Random.Range(0, this.playlist.Length);
-            this.lastTrackID = this.randomTrackID;
         }
         if (!this.audioSource.isPlaying)
         {
+            this.lastTrackID = this.randomTrackID;
             this.PlayNewTrack(this.randomTrackID);
         }
     }
