@@ -39,9 +39,9 @@ public class MusicPlayer : MonoBehaviour
 
     void Start()
     {
-        this.audioSource = base.GetComponent<AudioSource>();
+        this.audioSource = GetComponent<AudioSource>();
         // Detached to the scene root so it no longer follows its former parent's transform.
-        base.transform.parent = null;
+        transform.parent = null;
         // An empty playlist stops Update from indexing into it.
         if (this.isEmpty())
         {
