@@ -54,7 +54,7 @@ public class SMSItem : MonoBehaviour
         if (currentSMSTimer <= 0)
         {
             // A draw of 0 makes the next frame send another message.
-            currentSMSTimer = UnityEngine.Random.Range(0, smsDelay);
+            currentSMSTimer = Random.Range(0, smsDelay);
             MakeMessage();
         }
     }
