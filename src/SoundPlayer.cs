@@ -45,8 +45,8 @@ public class SoundPlayer : MonoBehaviour
         {
             foreach (var sound in soundsLoaded)
             {
-                AudioClip cast = (AudioClip)sound;
-                sounds.Add(cast.name, cast);
+                AudioClip clip = (AudioClip)sound;
+                sounds.Add(clip.name, clip);
             }
         }
         else
